@@ -191,6 +191,7 @@ namespace VALTARIO.ApiClient
             // The request body is the JSON form of transferIds, encoded as UTF-8.
             byte[] requestBytes = System.Text.Encoding.UTF8.GetBytes(responseJson);
             _req.GetRequestStream().Write(requestBytes, 0, requestBytes.Count());
+            _req.GetRequestStream().Close();
             _res = (HttpWebResponse)(_req.GetResponse());
             String metadata = _res.Headers["x-mt-drive-metadata"];
             responseObj = JsonConvert.DeserializeObject<GetFileResponseModel>(metadata);
