@@ -157,6 +157,14 @@ namespace JalvoVik
                 case "sent_files_report": return SentFilesReport();
                 case "Handlers/get_file.ashx": return GetFile();
                 case "Handlers/get_files.ashx": return GetFiles();
+                case "create_new_folder": return CreateNewFolder();
+                case "retrieve_folder": return SharedFolder(Query("folderName"), Query("ownerEmail")).Model;
+                case "retrieve_folders": return RetrieveFolders();
+                case "retrieve_shared_folders": return RetrieveSharedFolders();
+                case "add_user_access": return AddUserAccess();
+                case "remove_user_access": return RemoveUserAccess();
+                case "retrieve_mt_drive_files": return SharedFolder(Query("folderName"), Query("ownerEmail")).Files;
+                case "commit_mt_drive_upload": return CommitMtDriveUpload();
                 default: throw new StatusException(HttpStatusCode.NotFound);
             }
         }
@@ -321,7 +329,8 @@ namespace JalvoVik
         }
 
         /// <summary>
-        /// The transfer, when the caller sent it or received it; a recipient's download is recorded.
+        /// The transfer, when the caller sent it, received it or is a member of a folder holding
+        /// it; a recipient's download is recorded.
         /// </summary>
         private Transfer Download(string transferId)
         {
@@ -330,7 +339,7 @@ namespace JalvoVik
             {
                 transfer.Downloads[_caller.email] = DateTime.Now;
             }
-            else if (transfer.Owner != _caller)
+            else if (transfer.Owner != _caller && !_folders.Any(f => IsMember(f) && f.Files.Any(file => file.transferId == transferId)))
             {
                 throw new StatusException(HttpStatusCode.Forbidden);
             }
