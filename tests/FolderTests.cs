@@ -21,11 +21,12 @@ namespace VALTARIO.ApiClient.Tests
         public void CreatedFolderIsFoundByItsOwner()
         {
             var ada = _standIn.As("ada");
-            var created = ada.AddNewMTDriveFolder("plans");
+            var created = ada.AddNewMTDriveFolder("Q&A #1+2");
+            Assert.Equal("Q&A #1+2", created.folderName);
             var owner = Assert.Single(created.users);
             Assert.Equal("owner", owner.accessRole);
-            Assert.Equal("plans", ada.RetrieveMTDriveFolder("plans", "ada@example.com").folderName);
-            Assert.Contains(ada.RetrieveFolders(), f => f.folderName == "plans");
+            Assert.Equal("Q&A #1+2", ada.RetrieveMTDriveFolder("Q&A #1+2", "ada@example.com").folderName);
+            Assert.Contains(ada.RetrieveFolders(), f => f.folderName == "Q&A #1+2");
         }
 
         [Fact]
@@ -33,7 +34,9 @@ namespace VALTARIO.ApiClient.Tests
         {
             var ada = _standIn.As("ada");
             ada.AddNewMTDriveFolder("team");
-            Assert.Empty(ada.AddUserAccess("team", "editor", "bo@example.com,cy@example.com", "welcome").existingUsers);
+            var added = ada.AddUserAccess("team", "editor", "bo@example.com,cy@example.com", "Tea & cake");
+            Assert.Empty(added.existingUsers);
+            Assert.Equal("Tea & cake", added.message);
             var again = ada.AddUserAccess("team", "viewer", "bo@example.com,dee@example.org", null);
             Assert.Equal(new[] { "bo@example.com" }, again.existingUsers);
 
@@ -48,13 +51,13 @@ namespace VALTARIO.ApiClient.Tests
         public void FileInAFolderIsListedAndDownloadedByAMember()
         {
             var ada = _standIn.As("ada");
-            ada.AddNewMTDriveFolder("docs");
-            ada.AddUserAccess("docs", "viewer", "bo@example.com", null);
+            ada.AddNewMTDriveFolder("R&D docs");
+            ada.AddUserAccess("R&D docs", "viewer", "bo@example.com", null);
             string transferId = StandIn.Upload(ada, "upload.txt", "minutes");
-            ada.CommitMtDriveUpload(transferId, "minutes.txt", "docs", "ada@example.com");
+            ada.CommitMtDriveUpload(transferId, "minutes.txt", "R&D docs", "ada@example.com");
 
             var bo = _standIn.As("bo");
-            var file = Assert.Single(bo.RetrieveMTDriveFiles("docs", "ada@example.com"));
+            var file = Assert.Single(bo.RetrieveMTDriveFiles("R&D docs", "ada@example.com"));
             Assert.Equal("minutes.txt", file.fileName);
             Assert.Equal("ada@example.com", file.uploadedBy);
             Assert.Equal("minutes", new StreamReader(bo.GetFile(transferId).fileContents).ReadToEnd());
@@ -72,6 +75,10 @@ namespace VALTARIO.ApiClient.Tests
             Assert.Null(ada.RemoveUserAccess("private", "ada@example.com", "viewer", "bo@example.com").ErrorCode);
             Assert.Equal(HttpStatusCode.Forbidden, StandIn.Status(() => bo.RetrieveMTDriveFolder("private", "ada@example.com")));
             Assert.Equal("AccessNotFound", ada.RemoveUserAccess("private", "ada@example.com", "viewer", "bo@example.com").ErrorCode);
+            ada.AddNewMTDriveFolder("A&B");
+            ada.AddUserAccess("A&B", "viewer", "dee+team@example.org", null);
+            Assert.Null(ada.RemoveUserAccess("A&B", "ada@example.com", "viewer", "dee+team@example.org").ErrorCode);
+            Assert.Single(ada.RetrieveMTDriveFolder("A&B", "ada@example.com").users);
         }
     }
 }

@@ -333,10 +333,10 @@ namespace VALTARIO.ApiClient
         public CommitChunkedUploadResponseModel CommitMtDriveUpload(string transferId, string fileName, string folderName, 
             string mtDriveEmailAddress)
         {
-            // Null file and folder names become empty strings before escaping, so they are sent as
-            // empty values instead of throwing.
+            // Null file and folder names and owner email become empty strings before escaping, so
+            // they are sent as empty values instead of throwing.
             String actionName = string.Format("commit_mt_drive_upload?fileName={0}&transferId={1}&folderName={2}&ownerEmail={3}", 
-                Uri.EscapeDataString(fileName ?? ""), transferId, Uri.EscapeDataString(folderName ?? ""), mtDriveEmailAddress);
+                Uri.EscapeDataString(fileName ?? ""), transferId, Uri.EscapeDataString(folderName ?? ""), Uri.EscapeDataString(mtDriveEmailAddress ?? ""));
             _req = SetupRequest(actionName, "GET");
             _res = (HttpWebResponse)(_req.GetResponse());
             string responseVal = new StreamReader(_res.GetResponseStream()).ReadToEnd();
@@ -380,7 +380,7 @@ namespace VALTARIO.ApiClient
         /// <returns></returns>
         public MTDriveFolderResponseModel RetrieveMTDriveFolder(String folderName, String ownerEmail)
         {
-            string actionName = string.Format("retrieve_folder?folderName={0}&ownerEmail={1}", folderName,ownerEmail);
+            string actionName = string.Format("retrieve_folder?folderName={0}&ownerEmail={1}", Uri.EscapeDataString(folderName ?? ""), Uri.EscapeDataString(ownerEmail ?? ""));
             _req = SetupRequest(actionName, "GET");
             _res = (HttpWebResponse)(_req.GetResponse());
             string responseVal = new StreamReader(_res.GetResponseStream()).ReadToEnd();
@@ -424,7 +424,7 @@ namespace VALTARIO.ApiClient
         /// <returns></returns>
         public MTDriveFolderResponseModel AddNewMTDriveFolder(String folderName)
         {
-            string actionName = string.Format("create_new_folder?folderName={0}", folderName);
+            string actionName = string.Format("create_new_folder?folderName={0}", Uri.EscapeDataString(folderName ?? ""));
             _req = SetupRequest(actionName, "GET");
             _res = (HttpWebResponse)(_req.GetResponse());
             string responseVal = new StreamReader(_res.GetResponseStream()).ReadToEnd();
@@ -441,7 +441,8 @@ namespace VALTARIO.ApiClient
         /// <returns></returns>
         public SaveAddNewUserRequestModel AddUserAccess(String folderName, String role, String inviteUsers, String message)
         {
-            string actionName = string.Format("add_user_access?folderName={0}&role={1}&inviteUsers={2}&message={3}", folderName, role, inviteUsers, message);
+            string actionName = string.Format("add_user_access?folderName={0}&role={1}&inviteUsers={2}&message={3}", Uri.EscapeDataString(folderName ?? ""), role,
+                Uri.EscapeDataString(inviteUsers ?? ""), Uri.EscapeDataString(message ?? ""));
             _req = SetupRequest(actionName, "GET");
             _res = (HttpWebResponse)(_req.GetResponse());
             string responseVal = new StreamReader(_res.GetResponseStream()).ReadToEnd();
@@ -459,7 +460,8 @@ namespace VALTARIO.ApiClient
         /// <returns></returns>
         public RemoveUserRequestModel RemoveUserAccess(String folderName, String ownerEmail, String role, String userEmail)
         {
-            string actionName = string.Format("remove_user_access?folderName={0}&ownerEmail={1}&role={2}&userEmail={3}", folderName, ownerEmail, role, userEmail);
+            string actionName = string.Format("remove_user_access?folderName={0}&ownerEmail={1}&role={2}&userEmail={3}", Uri.EscapeDataString(folderName ?? ""),
+                Uri.EscapeDataString(ownerEmail ?? ""), role, Uri.EscapeDataString(userEmail ?? ""));
             _req = SetupRequest(actionName, "GET");
             _res = (HttpWebResponse)(_req.GetResponse());
             string responseVal = new StreamReader(_res.GetResponseStream()).ReadToEnd();
@@ -475,7 +477,7 @@ namespace VALTARIO.ApiClient
         /// <returns></returns>
         public List<MTDriveFileResponseModel> RetrieveMTDriveFiles(String folderName, String ownerEmail)
         {
-            string actionName = string.Format("retrieve_mt_drive_files?folderName={0}&ownerEmail={1}", folderName, ownerEmail);
+            string actionName = string.Format("retrieve_mt_drive_files?folderName={0}&ownerEmail={1}", Uri.EscapeDataString(folderName ?? ""), Uri.EscapeDataString(ownerEmail ?? ""));
             _req = SetupRequest(actionName, "GET");
             _res = (HttpWebResponse)(_req.GetResponse());
             string responseVal = new StreamReader(_res.GetResponseStream()).ReadToEnd();
