@@ -158,8 +158,6 @@ namespace VALTARIO.ApiClient
         /// <returns></returns>
         public GetFileResponseModel GetFile(String transferId)
         {
-            GetFileResponseModel responseObj = new GetFileResponseModel();
-            FileMetadataModel fileMetadata = new FileMetadataModel();
             string actionName = "Handlers/get_file.ashx?transferId=" + transferId;
             _req = SetupRequest(actionName, "GET");
             _res = (HttpWebResponse)(_req.GetResponse());
@@ -167,8 +165,7 @@ namespace VALTARIO.ApiClient
             // If the header is missing, DeserializeObject gets null and throws
             // ArgumentNullException.
             String metadata = _res.Headers["x-mt-drive-metadata"];
-            responseObj = JsonConvert.DeserializeObject<GetFileResponseModel>(metadata);
-            fileMetadata = responseObj.fileMetadata;
+            var responseObj = JsonConvert.DeserializeObject<GetFileResponseModel>(metadata);
             // This stream belongs to _res. The caller must finish reading it before the next call
             // on this instance, or before Close or Dispose, because SetupRequest disposes the
             // previous response.
@@ -183,8 +180,6 @@ namespace VALTARIO.ApiClient
         /// <returns></returns>
         public GetFileResponseModel GetFiles(DownloadFilesModel transferIds)
         {
-            GetFileResponseModel responseObj = new GetFileResponseModel();
-            FileMetadataModel fileMetadata = new FileMetadataModel();
             String actionName = "Handlers/get_files.ashx"; //don't need to parse response status because this is a zip file
             _req = SetupRequest(actionName, "POST");
             var responseJson = JsonConvert.SerializeObject(transferIds);
@@ -194,8 +189,7 @@ namespace VALTARIO.ApiClient
             _req.GetRequestStream().Close();
             _res = (HttpWebResponse)(_req.GetResponse());
             String metadata = _res.Headers["x-mt-drive-metadata"];
-            responseObj = JsonConvert.DeserializeObject<GetFileResponseModel>(metadata);
-            fileMetadata = responseObj.fileMetadata;
+            var responseObj = JsonConvert.DeserializeObject<GetFileResponseModel>(metadata);
             // This stream has the same ownership as the one from GetFile. It stops working once
             // another request is set up or the instance is closed.
             responseObj.fileContents = _res.GetResponseStream();
@@ -394,7 +388,7 @@ namespace VALTARIO.ApiClient
         /// <returns></returns>
         public List<MTDriveFolderResponseModel> RetrieveFolders()
         {
-            string actionName = string.Format("retrieve_folders");
+            string actionName = "retrieve_folders";
             _req = SetupRequest(actionName, "GET");
             _res = (HttpWebResponse)(_req.GetResponse());
             string responseVal = new StreamReader(_res.GetResponseStream()).ReadToEnd();
