@@ -182,9 +182,9 @@ namespace VALTARIO.ApiClient
         {
             String actionName = "Handlers/get_files.ashx"; //don't need to parse response status because this is a zip file
             _req = SetupRequest(actionName, "POST");
-            var responseJson = JsonConvert.SerializeObject(transferIds);
+            var requestJson = JsonConvert.SerializeObject(transferIds);
             // The request body is the JSON form of transferIds, encoded as UTF-8.
-            byte[] requestBytes = System.Text.Encoding.UTF8.GetBytes(responseJson);
+            byte[] requestBytes = System.Text.Encoding.UTF8.GetBytes(requestJson);
             _req.GetRequestStream().Write(requestBytes, 0, requestBytes.Count());
             _req.GetRequestStream().Close();
             _res = (HttpWebResponse)(_req.GetResponse());
